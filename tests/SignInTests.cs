@@ -1,0 +1,19 @@
+using System.Net;
+using Xunit;
+
+[Collection("site")]
+public class SignInTests
+{
+    [Fact]
+    public void OnlyTheUserInWebConfigIsSentToSetup()
+    {
+        var browser = new Browser();
+        browser.SignIn("wrong");
+        Assert.Equal(HttpStatusCode.OK, browser.Response.StatusCode);
+        Assert.Contains(".نام کاربری یا رمز عبور اشتباه است", browser.Page);
+
+        browser.SignIn("setup");
+        Assert.Equal(HttpStatusCode.Found, browser.Response.StatusCode);
+        Assert.EndsWith("/Setup.aspx", browser.Response.Headers.Location!.ToString());
+    }
+}
