@@ -11,9 +11,10 @@ public class SignInTests
         browser.SignIn("wrong");
         Assert.Equal(HttpStatusCode.OK, browser.Response.StatusCode);
         Assert.Contains(".نام کاربری یا رمز عبور اشتباه است", browser.Page);
+        browser.Get("Setup.aspx");
+        browser.AssertSentTo("Default.aspx");
 
         browser.SignIn("setup");
-        Assert.Equal(HttpStatusCode.Found, browser.Response.StatusCode);
-        Assert.EndsWith("/Setup.aspx", browser.Response.Headers.Location!.ToString());
+        browser.AssertSentTo("Setup.aspx");
     }
 }

@@ -53,6 +53,12 @@ public class Browser
         return Post("Default.aspx", ("txtUserName", "admin"), ("txtPassword", password), ("btnLogin", "ورود"));
     }
 
+    public void AssertSentTo(string page)
+    {
+        Assert.Equal(HttpStatusCode.Found, Response.StatusCode);
+        Assert.EndsWith("/" + page, Response.Headers.Location!.ToString());
+    }
+
     string Read(HttpResponseMessage response)
     {
         Response = response;
