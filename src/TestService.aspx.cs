@@ -12,7 +12,7 @@ public partial class TestService : System.Web.UI.Page
     {
         wsvc wsvc = new wsvc();
         var rndseed = new Random();
-        var rnd = rndseed.Next(0, 8);
+        var rnd = rndseed.Next(0, ReportCodes.Length);
         
 
         var result = wsvc.GetReportTestMarketer(GetCurrentDatabases(), ReportCodes[rnd], "", "", "", "");
