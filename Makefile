@@ -4,7 +4,7 @@ RUN := $(CURDIR)/.run
 STUBS := $(wildcard stubs/*.cs)
 
 .PHONY: build run test
-build: $(if $(STUBS),src/Bin/Stubs.dll)
+build: src/Bin/Stubs.dll
 
 src/Bin/Stubs.dll: $(STUBS)
 	mkdir -p src/Bin

@@ -27,7 +27,7 @@ namespace ServiceReference1
             DataTable table = new DataTable("CurrentDatabases");
             table.Columns.Add("SalMali");
             table.Rows.Add(new PersianCalendar().GetYear(DateTime.Now).ToString());
-            return new ViewResult() { Result = true, Data = table, ListMessage = new ViewMessage[0] };
+            return new ViewResult() { Result = true, Data = table };
         }
 
         public ViewResult GetReportTestMarketer(string salMali, string reportCode, string param1, string param2, string param3, string param4)
@@ -38,7 +38,7 @@ namespace ServiceReference1
                 table.Columns.Add(column);
             }
             table.Rows.Add(salMali, reportCode, param1, param2, param3, param4);
-            return new ViewResult() { Result = true, Data = table, ListMessage = new ViewMessage[0] };
+            return new ViewResult() { Result = true, Data = table };
         }
     }
 }
