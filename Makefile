@@ -13,7 +13,7 @@ src/Bin/Stubs.dll: $(STUBS)
 run: build
 	mkdir -p $(RUN)/tmp && chmod -R a+rwx $(RUN)
 	sed -e 's|@RUN@|$(RUN)|g; s|@SRC@|$(CURDIR)/src|; s|@PORT@|$(PORT)|; s|@FCGI_PORT@|$(FCGI_PORT)|' nginx.conf > $(RUN)/nginx.conf
-	trap 'kill $$fcgi $$nginx' EXIT INT TERM; \
+	trap 'kill $$fcgi $$nginx' EXIT HUP INT TERM; \
 	fastcgi-mono-server4 /applications=/:$(CURDIR)/src /socket=tcp:127.0.0.1:$(FCGI_PORT) & fcgi=$$!; \
 	nginx -c $(RUN)/nginx.conf -g 'daemon off;' & nginx=$$!; \
 	wait

@@ -41,8 +41,11 @@ public partial class TestService : System.Web.UI.Page
             wsvc wsvc = new wsvc();
             ViewResult result = wsvc.GetCurrentDatabases();
 
-            salmali = result.Data.Rows[0]["SalMali"].ToString();
-            Session["CurrentDatabase"] = salmali;
+            if (result.Result && result.Data.Rows.Count > 0)
+            {
+                salmali = result.Data.Rows[0]["SalMali"].ToString();
+                Session["CurrentDatabase"] = salmali;
+            }
         }
         else
         {
