@@ -140,8 +140,8 @@ public partial class Setup : System.Web.UI.Page
     {
         try
         {
-            WebServiceSync _waitlWebService = new WebServiceSync();
-            _ServerValidate = _waitlWebService.ServerCheckCompany(new ValidateServerLog() { ComputerID = ComputerID, ComputerIP = ComputerIP, CustomerCode = txtCustomerCode.Text, OSFullName = this.OSFullName, OSPlatform = this.OSPlatform, OSVersion = this.OSVersion, ComputerName = ComputerName, ServicePack = this.ServicePack });
+            WebServiceSync webServiceSync = new WebServiceSync();
+            _ServerValidate = webServiceSync.ServerCheckCompany(new ValidateServerLog() { ComputerID = ComputerID, ComputerIP = ComputerIP, CustomerCode = txtCustomerCode.Text, OSFullName = this.OSFullName, OSPlatform = this.OSPlatform, OSVersion = this.OSVersion, ComputerName = ComputerName, ServicePack = this.ServicePack });
             
             CompleteCheckCustomerCode();
         }
@@ -237,10 +237,10 @@ public partial class Setup : System.Web.UI.Page
             {
                 chSelectedCustomerBranch.SelectedIndex = 0;
             }
-            WebServiceSync _waitlWebService = new WebServiceSync();
+            WebServiceSync webServiceSync = new WebServiceSync();
             if (_ServerValidate.Customer.ListCustomerBranch.Where(T => T.Checked).Count() > 0)
             {
-                SyncCustomer SyncCustomer = _waitlWebService.SelectCustomerReport(_ServerValidate.Customer.CustomerID,
+                SyncCustomer SyncCustomer = webServiceSync.SelectCustomerReport(_ServerValidate.Customer.CustomerID,
                                                                                     _ServerValidate.Customer.ListCustomerBranch.Where(T => T.Checked).Select(T => T.CustomerBranchID).ToArray());
                 foreach (var row in _ServerValidate.Customer.ListCustomerBranch)
                 {
