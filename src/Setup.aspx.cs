@@ -224,7 +224,7 @@ public partial class Setup : System.Web.UI.Page
 
             foreach (ListItem item in chListCustomerBranch.Items)
             {
-                Guid CustomerBranchID = Guid.Parse(item.Value.ToString());
+                Guid CustomerBranchID = Guid.Parse(item.Value);
                 _ServerValidate.Customer.ListCustomerBranch.First(T => T.CustomerBranchID == CustomerBranchID).Checked = item.Selected;
             }
             chSelectedCustomerBranch.Items.Clear();
@@ -316,9 +316,8 @@ public partial class Setup : System.Web.UI.Page
     {
         get
         {
-            IPHostEntry host = default(IPHostEntry);
             string IPAddress = "?";
-            host = Dns.GetHostEntry(Dns.GetHostName());
+            IPHostEntry host = Dns.GetHostEntry(Dns.GetHostName());
             foreach (IPAddress ip in host.AddressList)
             {
                 if (ip.AddressFamily == AddressFamily.InterNetwork)
@@ -344,7 +343,7 @@ public partial class Setup : System.Web.UI.Page
 
         try
         {
-            Guid CustomerBranchID = Guid.Parse(chSelectedCustomerBranch.SelectedValue.ToString());
+            Guid CustomerBranchID = Guid.Parse(chSelectedCustomerBranch.SelectedValue);
             _ServerValidate = (ServerValidate)Session["ServerValidate"];
             _ServerValidate.Customer.ListCustomerBranch.First(T => T.CustomerBranchID == CustomerBranchID).Connection = new DBConnection()
             {
@@ -367,7 +366,7 @@ public partial class Setup : System.Web.UI.Page
     protected void chSelectedCustomerBranch_SelectedIndexChanged(object sender, EventArgs e)
     {
         ServerValidate _ServerValidate = (ServerValidate)Session["ServerValidate"];
-        Guid CustomerBranchID = Guid.Parse(chSelectedCustomerBranch.SelectedValue.ToString());
+        Guid CustomerBranchID = Guid.Parse(chSelectedCustomerBranch.SelectedValue);
         SyncCustomerBranch syncCustomerBranch = _ServerValidate.Customer.ListCustomerBranch.First(T => T.CustomerBranchID == CustomerBranchID);
         if (syncCustomerBranch.Connection != null)
         {
